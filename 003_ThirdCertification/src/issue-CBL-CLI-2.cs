@@ -1,0 +1,38 @@
+using System.DirectoryServices;
+using System.Reflection;
+using System;
+
+namespace ThirdCertification {
+   public class ThirdCertification {
+      public virtual bool AuthLogin(string srvr, string usr, string pwd)
+      {
+         return false;
+      }
+   }
+
+   class ADCertification : ThirdCertification {
+      public override bool AuthLogin(string srvr, string usr, string pwd)
+      {
+         bool flag = false;
+         using (DirectoryEntry entry =
+        new DirectoryEntry(srvr, usr, pwd, AuthenticationTypes.Secure))
+         {
+            // Reading NativeObject forces the bind; a refused bind throws, so flag is set only on
+            // success.
+            object obj = entry.NativeObject;
+            flag = true;
+         }
+         return flag;
+      }
+   }
+   public class ThirdCertificationFactory {
+           public static ThirdCertification createThirdCertification(string type) {
+              // "AD" yields "ThirdCertification.ADCertification".
+              string className = "ThirdCertification." + type + "Certification";
+              Assembly assembly = Assembly.GetExecutingAssembly();
+              // Null if no such class exists here, so the factory returns null.
+              Object obj= assembly.CreateInstance(className);
+              return (ThirdCertification)obj;
+           }
+   }
+}

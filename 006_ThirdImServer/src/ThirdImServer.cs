@@ -1,0 +1,60 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using BLL;
+using Communication;
+using Models;
+using Protocol;
+
+namespace ThirdImServer
+{
+    public class ThirdImServer
+    {
+        private static object _lock = new object();
+        private static ThirdImServer instance;
+        public static ThirdImServer globalThirdImServer()
+        {
+            if (instance == null)
+            {
+                lock (_lock)
+                {
+                    // Second check inside the lock stops two threads that both saw null from
+                    // creating two instances.
+                    if (instance == null)
+                    {
+                        instance = new ThirdImServer();
+                    }
+                }
+            }
+            return instance;
+        }
+
+
+        public BLL.BLL bll = BLL.BLLFactory.createBLL();
+        public ThirdImServer()
+        {
+            // Every construction subscribes another handler on this BLL.
+            bll.newMessage += newMessage;
+        }
+        public void newMessage(string sender, string receive, List<Models.Msg> mList)
+        {
+            ConnectCache connectCache = ConnectCache.globalConnectCache();
+            // First connection whose userName equals the receiver; if none, the messages are not
+            // forwarded.
+            var connectModel = connectCache.connectArray.FirstOrDefault(x => x.userName == receive);
+            if (connectModel != null)
+            {
+                Protocol.Protocol0109 p = new Protocol.Protocol0109();
+                p.sendUserName = sender;
+                p.receiveUserName = receive;
+                // Seconds since 1970-01-01 measured from local time, not UTC, so the value shifts
+                // by the server's offset; truncated to whole seconds and overflows UInt32 past
+                // 2106.
+                p.sendTime = Convert.ToUInt32((DateTime.Now - Convert.ToDateTime("1970-01-01")).TotalSeconds);
+                p.msgId = Guid.NewGuid();
+                p.msg = mList;
+                connectModel.connect.sendProtocol(p);
+            }
+         }
+    }
+}
