@@ -28,7 +28,7 @@ namespace ProtocolToBusiness
             rpdp.userInfo = model.userInfo;
             rpdp.userName = model.userName;
             rpdp.loginState = model.loginState;
-            rpdp.loginMode = model.loginMode;
+            rpdp.authType = model.authType;
             rpdp.userVer = model.userVer;
             
             var result = new BusinessResultModel();

@@ -14,10 +14,10 @@ namespace BLL
         {
             string path = fileCachePath();
             // The first two characters of the Id name the cache subfolder, so an Id of "ab12" is
-            // looked up as "ab\ab12". An Id shorter than two characters makes Substring throw
+            // looked up as "ab/ab12". An Id shorter than two characters makes Substring throw
             // ArgumentOutOfRangeException, and a null Id throws NullReferenceException.
             string _cache = fileId.Substring(0,2);
-            path = path + _cache + "\\" + fileId;
+            path = path + _cache + Path.DirectorySeparatorChar + fileId;
             return File.Exists(path);
         }
 
@@ -26,10 +26,10 @@ namespace BLL
         {
             string path = AppDomain.CurrentDomain.SetupInformation.ApplicationBase;
             // ApplicationBase may or may not end with a separator. Without this check the folder
-            // name would be run on without a backslash.
-            if (!path.EndsWith("\\"))
-                path += "\\";
-            path += "FileServerCache\\";
+            // name would be run on without a separator.
+            if (!path.EndsWith(Path.DirectorySeparatorChar))
+                path += Path.DirectorySeparatorChar;
+            path += "FileServerCache" + Path.DirectorySeparatorChar;
             return path;
         }
 
