@@ -2,13 +2,13 @@ using System;
 using System.IO;
 using System.Net.Sockets;
 using System.Text;
-using BLL;
+using System.Threading;
 using Microsoft.Data.Sqlite;
 
 namespace Tests
 {
     /// <summary>
-    /// Seeds the stand-in databases from stubs/*.sql and starts the RTX side once per test run.
+    /// Seeds the stand-in databases from stubs/*.sql and starts the server (Program.Main) once per test run.
     /// </summary>
     public static class TestServer
     {
@@ -26,12 +26,19 @@ namespace Tests
                 Directory.SetCurrentDirectory(AppContext.BaseDirectory);
                 Sql("rtx.db", File.ReadAllText("rtx.sql"), true);
                 Sql("group.db", File.ReadAllText("group.sql"), true);
-                BLL.BLL bll = BLLFactory.createBLL();
-                bll.newMessage += (s, r, m) => { };
-                bll.newGroupMessage += (s, r, m) => { };
-                bll.stateChange += (u, s, m) => { };
-                bll.startThirdImSever();
-                started = true;
+                new Thread(() => ThirdImServer.Program.Main(new string[0])) { IsBackground = true }.Start();
+                for (int i = 0; i < 100 && !started; i++)
+                {
+                    try
+                    {
+                        new TcpClient("127.0.0.1", 18101).Close();
+                        started = true;
+                    }
+                    catch (SocketException)
+                    {
+                        Thread.Sleep(100);
+                    }
+                }
             }
         }
 

@@ -35,6 +35,8 @@ namespace ThirdImServer
         {
             // Every construction subscribes another handler on this BLL.
             bll.newMessage += newMessage;
+            bll.newGroupMessage += newGroupMessage;
+            bll.stateChange += stateChange;
         }
         public void newMessage(string sender, string receive, List<Models.Msg> mList)
         {
@@ -56,5 +58,46 @@ namespace ThirdImServer
                 connectModel.connect.sendProtocol(p);
             }
          }
+
+        /// <summary>
+        /// A group message from RTX goes to the group's connected members but the sender.
+        /// </summary>
+        public void newGroupMessage(string sender, string receive, List<Models.Msg> mList)
+        {
+            uint groupId = Convert.ToUInt32(receive);
+            List<string> members = bll.getGroupMember(groupId).Select(x => x.userName).Where(x => x.ToLower() != sender.ToLower()).ToList();
+            Protocol.ProtocolA109 p = new Protocol.ProtocolA109();
+            p.sendUserName = sender;
+            p.groupId = groupId;
+            p.sendTime = Convert.ToUInt32((DateTime.Now - Convert.ToDateTime("1970-01-01")).TotalSeconds);
+            p.msgId = Guid.NewGuid();
+            p.msg = mList;
+            foreach (ConnectModel connectModel in connects(x => members.Contains(x.userName)))
+            {
+                connectModel.connect.sendProtocol(p);
+            }
+        }
+
+        /// <summary>
+        /// A state change from RTX goes as 0005, holding that one user, to every logged-in connection.
+        /// </summary>
+        public void stateChange(string userName, byte loginState, byte loginMode)
+        {
+            Protocol.Protocol0005 p = new Protocol.Protocol0005();
+            p.users = new List<UserState> { new UserState { userName = userName, loginState = loginState, loginMode = loginMode } };
+            foreach (ConnectModel connectModel in connects(x => x.userName != null))
+            {
+                connectModel.connect.sendProtocol(p);
+            }
+        }
+
+        private static List<ConnectModel> connects(Func<ConnectModel, bool> match)
+        {
+            List<ConnectModel> connectArray = ConnectCache.globalConnectCache().connectArray;
+            lock (connectArray)
+            {
+                return connectArray.Where(match).ToList();
+            }
+        }
     }
 }
