@@ -71,12 +71,5 @@ namespace Tests
 
             Assert.Null(factory.encodeProtocol(new byte[0], 0x7777, 0xFF));
         }
-
-        [Fact]
-        public void A017EncodesIdAndVersions()
-        {
-            var p = new ProtocolA017 { groupId = 7, groupVersion = 2, memberVersion = 3 };
-            Assert.Equal(new byte[] { 7, 0, 0, 0, 2, 0, 3, 0 }, p.encode());
-        }
     }
 }

@@ -149,7 +149,7 @@ namespace Tests
         [Fact]
         public void MessageReachesReceiverAndRtx()
         {
-            StreamWriter rtx = TestServer.RtxUser(out StreamReader rtxLines);
+            TestServer.RtxUser(out StreamReader rtxLines);
             using var alice = new Client();
             using var bob = new Client();
             alice.Login("alice", "a123");
@@ -166,7 +166,7 @@ namespace Tests
         [Fact]
         public void GroupMessageReachesTheOtherMembers()
         {
-            StreamWriter rtx = TestServer.RtxUser(out StreamReader rtxLines);
+            TestServer.RtxUser(out StreamReader rtxLines);
             using var alice = new Client();
             using var bob = new Client();
             alice.Login("alice", "a123");
