@@ -210,9 +210,8 @@ namespace Tests
             Assert.Equal("bob", m.sendUserName);
             Assert.Equal("hi", m.msg.Single().content);
 
-            var connects = ConnectCache.globalConnectCache().connectArray;
             client.Dispose();
-            Assert.True(Eventually(() => { lock (connects) { return !connects.Any(x => x.userName == "dave"); } }));
+            Assert.True(Eventually(() => !ConnectCache.globalConnectCache().getConnects(x => x.userName == "dave").Any()));
         }
 
         [Fact]

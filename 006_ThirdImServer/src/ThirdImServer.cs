@@ -72,7 +72,7 @@ namespace ThirdImServer
             p.sendTime = Convert.ToUInt32((DateTime.Now - Convert.ToDateTime("1970-01-01")).TotalSeconds);
             p.msgId = Guid.NewGuid();
             p.msg = mList;
-            foreach (ConnectModel connectModel in connects(x => members.Contains(x.userName)))
+            foreach (ConnectModel connectModel in ConnectCache.globalConnectCache().getConnects(x => members.Contains(x.userName)))
             {
                 connectModel.connect.sendProtocol(p);
             }
@@ -85,18 +85,9 @@ namespace ThirdImServer
         {
             Protocol.Protocol0005 p = new Protocol.Protocol0005();
             p.users = new List<UserState> { new UserState { userName = userName, loginState = loginState, loginMode = loginMode } };
-            foreach (ConnectModel connectModel in connects(x => x.userName != null))
+            foreach (ConnectModel connectModel in ConnectCache.globalConnectCache().getConnects(x => x.userName != null))
             {
                 connectModel.connect.sendProtocol(p);
-            }
-        }
-
-        private static List<ConnectModel> connects(Func<ConnectModel, bool> match)
-        {
-            List<ConnectModel> connectArray = ConnectCache.globalConnectCache().connectArray;
-            lock (connectArray)
-            {
-                return connectArray.Where(match).ToList();
             }
         }
     }

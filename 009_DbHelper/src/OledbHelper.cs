@@ -32,12 +32,8 @@ namespace DbHelper
         {
             using (OleDbConnection connection = new OleDbConnection(connectionString))
             {
-                connection.Open();
-                OleDbCommand command = new OleDbCommand(sql, connection);
-                command.CommandType = type;
-                command.Parameters.AddRange(parms);
                 DataSet ds = new DataSet();
-                new OleDbDataAdapter(command).Fill(ds, tableName);
+                new OleDbDataAdapter(createCommand(connection, type, sql, parms)).Fill(ds, tableName);
                 return ds;
             }
         }
@@ -49,12 +45,17 @@ namespace DbHelper
         {
             using (OleDbConnection connection = new OleDbConnection(connectionString))
             {
-                connection.Open();
-                OleDbCommand command = new OleDbCommand(sql, connection);
-                command.CommandType = type;
-                command.Parameters.AddRange(parms);
-                return command.ExecuteScalar();
+                return createCommand(connection, type, sql, parms).ExecuteScalar();
             }
+        }
+
+        private static OleDbCommand createCommand(OleDbConnection connection, CommandType type, string sql, OleDbParameter[] parms)
+        {
+            connection.Open();
+            OleDbCommand command = new OleDbCommand(sql, connection);
+            command.CommandType = type;
+            command.Parameters.AddRange(parms);
+            return command;
         }
     }
 }

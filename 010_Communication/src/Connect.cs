@@ -53,8 +53,8 @@ namespace Communication
                 byte[] header;
                 while ((header = read(16)) != null)
                 {
-                    ByteHeader byteHeader = ByteHelper.BytesToStruct(header, 16, typeof(ByteHeader)) as ByteHeader;
-                    byte[] rest = read(byteHeader.dataLength + 1);
+                    // dataLength is the header's last two bytes; the body and the foot follow.
+                    byte[] rest = read(BitConverter.ToUInt16(header, 14) + 1);
                     if (rest == null)
                     {
                         break;
@@ -163,13 +163,7 @@ namespace Communication
                 sendProtocol(result.resultProtocol);
                 return;
             }
-            List<ConnectModel> connectArray = ConnectCache.globalConnectCache().connectArray;
-            List<ConnectModel> receivers;
-            lock (connectArray)
-            {
-                receivers = connectArray.Where(x => x.userName != null && result.to.Contains(x.userName)).ToList();
-            }
-            foreach (ConnectModel receiver in receivers)
+            foreach (ConnectModel receiver in ConnectCache.globalConnectCache().getConnects(x => x.userName != null && result.to.Contains(x.userName)))
             {
                 receiver.connect.sendProtocol(result.resultProtocol);
             }

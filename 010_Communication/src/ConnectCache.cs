@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace Communication
 {
@@ -34,6 +36,17 @@ namespace Communication
         /// 客户端连接
         /// </summary>
         public List<ConnectModel> connectArray;
+
+        /// <summary>
+        /// The connections that match, copied under the lock.
+        /// </summary>
+        public List<ConnectModel> getConnects(Func<ConnectModel, bool> match)
+        {
+            lock (connectArray)
+            {
+                return connectArray.Where(match).ToList();
+            }
+        }
     }
 
     /// <summary>

@@ -40,6 +40,7 @@ namespace System.DirectoryServices
 
         public void Dispose()
         {
+            // a file-backed entry holds nothing open
         }
     }
 }
