@@ -55,7 +55,9 @@ namespace Tests
 
             // carol has auth type 1: the directory decides while StartCertification is true.
             Assert.Equal(255, Login("carol", "c-ad").loginResult);
-            Assert.ThrowsAny<Exception>(() => Login("carol", "c-rtx"));
+            Protocol0003 refused = Login("carol", "c-rtx");
+            Assert.Equal(0, refused.loginResult);
+            Assert.Equal("错误的用户或密码", refused.msg);
             SetSetting("StartCertification", "false");
             try
             {

@@ -1,5 +1,6 @@
 using System.DirectoryServices;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System;
 
 namespace ThirdCertification {
@@ -17,10 +18,16 @@ namespace ThirdCertification {
          using (DirectoryEntry entry =
         new DirectoryEntry(srvr, usr, pwd, AuthenticationTypes.Secure))
          {
-            // Reading NativeObject forces the bind; a refused bind throws, so flag is set only on
-            // success.
-            object obj = entry.NativeObject;
-            flag = true;
+            // Reading NativeObject forces the bind; a refused bind throws COMException and flag stays false.
+            try
+            {
+               object obj = entry.NativeObject;
+               flag = true;
+            }
+            catch (COMException)
+            {
+               flag = false;
+            }
          }
          return flag;
       }
