@@ -47,6 +47,7 @@ namespace Tests
             Protocol0003 right = Login("alice", "a123");
             Assert.Equal(255, right.loginResult);
             Assert.Null(right.msg);
+            Assert.Equal("127.0.0.1", right.fileServerIp);
             Assert.Equal(18102, right.fileServerPort);
             Protocol0003 wrong = Login("alice", "nope");
             Assert.Equal(0, wrong.loginResult);

@@ -32,7 +32,7 @@ namespace ProtocolToBusiness
                 loginResult.msg = "错误的用户或密码";
                 loginResult.loginResult = (byte)0;
             }
-            loginResult.fileServerIp = "192.168.0.133";
+            loginResult.fileServerIp = ConfigurationManager.AppSettings["FileServerIP"];
             loginResult.fileServerPort = Convert.ToUInt16(ConfigurationManager.AppSettings["FileServerPort"]);
             var result = new BusinessResultModel();
             result.resultProtocol = loginResult;
