@@ -126,6 +126,20 @@ namespace Tests
             var carol = Run<Protocol0009>(0x0008, Str("carol"));
             Assert.Equal(1, carol.authType);
             Assert.Equal(0, alice.authType);
+
+            // A record whose Gender and AuthType are null reads them as 0.
+            TestServer.Sql("rtx.db", "insert into Sys_User (ID, UserName, Name, UserVersion) values (9, 'frank', '弗兰克', 1)");
+            try
+            {
+                var frank = Run<Protocol0009>(0x0008, Str("frank"));
+                Assert.Equal("弗兰克", frank.name);
+                Assert.Equal(0, frank.gender);
+                Assert.Equal(0, frank.authType);
+            }
+            finally
+            {
+                TestServer.Sql("rtx.db", "delete from Sys_User where ID = 9");
+            }
         }
 
         [Fact]

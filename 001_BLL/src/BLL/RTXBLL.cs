@@ -382,15 +382,14 @@ namespace BLL
                 user.userVer = Convert.ToUInt16(dr["UserVersion"]);
                 user.realName =dr["Name"].ToString();
                 user.gender =0x00;
-                // Unlike getUsers, there is no DBNull check here: a null Gender or AuthType throws
-                // InvalidCastException.
-                if (Convert.ToInt32(dr["Gender"]) == 1) { user.gender = 0x01; }
+                // As in getUsers, a null Gender or AuthType is caught before Convert runs and reads as 0.
+                if (!string.IsNullOrEmpty(dr["Gender"].ToString()) && Convert.ToInt32(dr["Gender"]) == 1) { user.gender = 0x01; }
                 //0关闭双因子认证鉴权方式
                 //1 RTX_6HT　
                 //2 	RSA　
                 //3 	USBKEY
                 user.authType = 0x00;
-                if (Convert.ToInt32(dr["AuthType"]) == 1) { user.authType = 0x01; }
+                if (!string.IsNullOrEmpty(dr["AuthType"].ToString()) && Convert.ToInt32(dr["AuthType"]) == 1) { user.authType = 0x01; }
                 user.loginState = 0x00;
                 user.loginMode = 0x00;
                 user.userInfo = JsonConvert.SerializeObject(getUserInfo(userName));
