@@ -59,6 +59,15 @@ namespace Tests
             Protocol0003 refused = Login("carol", "c-rtx");
             Assert.Equal(0, refused.loginResult);
             Assert.Equal("错误的用户或密码", refused.msg);
+            SetSetting("CertificationPath", "missing.txt");
+            try
+            {
+                Assert.Equal(0, Login("carol", "c-ad").loginResult);
+            }
+            finally
+            {
+                SetSetting("CertificationPath", "directory.txt");
+            }
             SetSetting("StartCertification", "false");
             try
             {

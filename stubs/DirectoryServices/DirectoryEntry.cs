@@ -1,6 +1,6 @@
 // Stand-in for System.DirectoryServices, which runs on Windows only: a plain directory whose path is a
 // text file of "user password" lines. Reading NativeObject binds when the pair is there and throws when
-// the directory refuses it.
+// the directory refuses it, or when there is no such file (as for a server that can't be reached).
 using System.IO;
 using System.Linq;
 using System.Runtime.InteropServices;
@@ -29,6 +29,10 @@ namespace System.DirectoryServices
         {
             get
             {
+                if (!File.Exists(path))
+                {
+                    throw new COMException("The server is not operational.");
+                }
                 bool found = File.ReadAllLines(path).Any(line => line.Trim() == username + " " + password);
                 if (!found)
                 {
