@@ -223,6 +223,13 @@ namespace Tests
             var all = Run<ProtocolC001>(0xC000, Str(""));
             Assert.Equal(4, all.userNumber);
             Assert.Equal(1, all.userList.Single(x => x.userName == "carol").authType);
+
+            // A record with no userInfo still carries its (zero) length, so the next record lines up.
+            var reply = new ProtocolC001 { userNumber = 2, userList = new List<Models.User> {
+                new Models.User { userName = "a", realName = "b" }, new Models.User { userName = "c", realName = "d", userInfo = "{}" } } };
+            byte[] fixedFields = new byte[6];
+            Assert.Equal(new byte[] { 2, 0 }.Concat(Str("a")).Concat(Str("b")).Concat(fixedFields).Concat(Str(""))
+                .Concat(Str("c")).Concat(Str("d")).Concat(fixedFields).Concat(Str("{}")), reply.encode());
         }
     }
 }

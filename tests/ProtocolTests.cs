@@ -44,6 +44,7 @@ namespace Tests
             Assert.Equal(body, back.packetBody);
             Assert.Equal(0xFF, back.foot.footByte);
             Assert.NotEqual(header.sessionId, p.createByteHeader().sessionId);
+            Assert.Equal(0x0021, new Protocol0021().createByteHeader().cmd);
         }
 
         [Fact]

@@ -18,9 +18,7 @@ namespace Protocol
         public string msg { get; set; }
         public Protocol0021()
         {
-            // This class sends command 0x0017 although its name says 0021; the factory lookup is
-            // by name, so the two numbers differ.
-            this.cmd = 0x0017; this.ack = 0xff;
+            this.cmd = 0x0021; this.ack = 0xff;
         }
         /// <summary>
         /// 序列化

@@ -72,12 +72,16 @@ namespace Protocol
                 //用户信息长度
                 if (item.userInfo != null)
                 {
-                    // When userInfo is null, neither a length nor any text is written for it.
                     byte[] userInfoBytes = Encoding.UTF8.GetBytes(item.userInfo);
                     item.userInfoLength = (ushort)userInfoBytes.Length;
                     protocolList.AddRange(BitConverter.GetBytes(item.userInfoLength));
                     //用户信息
                     protocolList.AddRange(userInfoBytes);
+                }
+                else
+                {
+                    // A null userInfo is sent as a zero length with no text, so the next record still lines up.
+                    protocolList.AddRange(BitConverter.GetBytes((ushort)0));
                 }
             }
             return protocolList.ToArray();
