@@ -49,10 +49,9 @@ namespace ThirdImServer
                 Protocol.Protocol0109 p = new Protocol.Protocol0109();
                 p.sendUserName = sender;
                 p.receiveUserName = receive;
-                // Seconds since 1970-01-01 measured from local time, not UTC, so the value shifts
-                // by the server's offset; truncated to whole seconds and overflows UInt32 past
+                // Seconds since 1970-01-01 UTC, truncated to whole seconds; overflows UInt32 past
                 // 2106.
-                p.sendTime = Convert.ToUInt32((DateTime.Now - Convert.ToDateTime("1970-01-01")).TotalSeconds);
+                p.sendTime = Convert.ToUInt32((DateTime.UtcNow - Convert.ToDateTime("1970-01-01")).TotalSeconds);
                 p.msgId = Guid.NewGuid();
                 p.msg = mList;
                 connectModel.connect.sendProtocol(p);
@@ -69,7 +68,7 @@ namespace ThirdImServer
             Protocol.ProtocolA109 p = new Protocol.ProtocolA109();
             p.sendUserName = sender;
             p.groupId = groupId;
-            p.sendTime = Convert.ToUInt32((DateTime.Now - Convert.ToDateTime("1970-01-01")).TotalSeconds);
+            p.sendTime = Convert.ToUInt32((DateTime.UtcNow - Convert.ToDateTime("1970-01-01")).TotalSeconds);
             p.msgId = Guid.NewGuid();
             p.msg = mList;
             foreach (ConnectModel connectModel in ConnectCache.globalConnectCache().getConnects(x => members.Contains(x.userName)))
