@@ -43,7 +43,7 @@ namespace ThirdImServer
             ConnectCache connectCache = ConnectCache.globalConnectCache();
             // First connection whose userName equals the receiver; if none, the messages are not
             // forwarded.
-            var connectModel = connectCache.connectArray.FirstOrDefault(x => x.userName == receive);
+            var connectModel = connectCache.getConnects(x => x.userName == receive).FirstOrDefault();
             if (connectModel != null)
             {
                 Protocol.Protocol0109 p = new Protocol.Protocol0109();
