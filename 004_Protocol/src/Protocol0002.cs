@@ -31,10 +31,5 @@ namespace Protocol
             index += 2;
             pwd = Encoding.UTF8.GetString(data.Skip(index).Take(pwdLength).ToArray());
         }
-
-        public override byte[] encode()
-        {
-            return null;
-        }
     }
 }

@@ -47,10 +47,5 @@ namespace Protocol
             index += 1;
             msg = JsonConvert.DeserializeObject<List<Msg>>(Encoding.UTF8.GetString(data.Skip(index).ToArray()));
         }
-
-        public override byte[] encode()
-        {
-            return null;
-        }
     }
 }

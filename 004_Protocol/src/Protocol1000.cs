@@ -10,10 +10,5 @@ namespace Protocol
             cmd = 0x1000;
             ack = 0xFF;
         }
-
-        public override byte[] encode()
-        {
-            return null;
-        }
     }
 }

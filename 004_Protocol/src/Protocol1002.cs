@@ -23,10 +23,5 @@ namespace Protocol
             userNameLength = BitConverter.ToUInt16(data.Skip(0).Take(2).ToArray(), 0);
             userName = Encoding.UTF8.GetString(data.Skip(2).Take(userNameLength).ToArray());
         }
-
-        public override byte[] encode()
-        {
-            return null;
-        }
     }
 }

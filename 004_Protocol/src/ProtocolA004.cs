@@ -23,10 +23,5 @@ namespace Protocol
             groupNameLength = BitConverter.ToUInt16(data.Skip(0).Take(2).ToArray(), 0);
             groupName = Encoding.UTF8.GetString(data.Skip(2).Take(groupNameLength).ToArray());
         }
-
-        public override byte[] encode()
-        {
-            return null;
-        }
     }
 }

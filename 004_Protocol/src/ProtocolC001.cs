@@ -80,7 +80,8 @@ namespace Protocol
                 }
                 else
                 {
-                    // A null userInfo is sent as a zero length with no text, so the next record still lines up.
+                    // A null userInfo is sent as a zero length with no text, so the next record
+                    // still lines up.
                     protocolList.AddRange(BitConverter.GetBytes((ushort)0));
                 }
             }

@@ -382,7 +382,8 @@ namespace BLL
                 user.userVer = Convert.ToUInt16(dr["UserVersion"]);
                 user.realName =dr["Name"].ToString();
                 user.gender =0x00;
-                // As in getUsers, a null Gender or AuthType is caught before Convert runs and reads as 0.
+                // As in getUsers, a null Gender or AuthType is caught before Convert runs and
+                // reads as 0.
                 if (!string.IsNullOrEmpty(dr["Gender"].ToString()) && Convert.ToInt32(dr["Gender"]) == 1) { user.gender = 0x01; }
                 //0关闭双因子认证鉴权方式
                 //1 RTX_6HT　
