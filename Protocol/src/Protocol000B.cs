@@ -31,8 +31,8 @@ namespace Protocol
         public override byte[] encode()
         {
             List<byte> bList = new List<byte>();
-            byte[] cmdFlag = Common.ByteHelper.guidToByte(fileId);
-            bList.AddRange(cmdFlag);
+            byte[] fileIdBytes = Common.ByteHelper.guidToByte(fileId);
+            bList.AddRange(fileIdBytes);
             bList.Add(state);
             return bList.ToArray();
         }

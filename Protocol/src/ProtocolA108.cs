@@ -30,8 +30,8 @@ namespace Protocol
             int index = 0;
             // The first 16 bytes form the message id in the layout Guid(byte[]) expects, matching
             // ToByteArray in encode.
-            byte[] by1 = data.Skip(index).Take(16).ToArray();
-            this.msgId = new Guid(by1);
+            byte[] msgIdBytes = data.Skip(index).Take(16).ToArray();
+            this.msgId = new Guid(msgIdBytes);
             index += 16;
             this.sendUserNameLength = BitConverter.ToUInt16(data.Skip(index).Take(2).ToArray(), 0);
             index += 2;
@@ -46,8 +46,8 @@ namespace Protocol
 
             // Everything after the one-byte message type is a UTF-8 JSON array of Msg, with no
             // length prefix, so it must come last.
-            string msgObj = Encoding.UTF8.GetString(data.Skip(index).Take(data.Length - index).ToArray());
-            this.msg = (List<Msg>)JsonConvert.DeserializeObject<List<Msg>>(msgObj);
+            string msgJson = Encoding.UTF8.GetString(data.Skip(index).Take(data.Length - index).ToArray());
+            this.msg = (List<Msg>)JsonConvert.DeserializeObject<List<Msg>>(msgJson);
         }
         public override byte[] encode()
         {

@@ -8,8 +8,8 @@ namespace Protocol
         {
             // The class name comes from the command in four upper-case hex digits, so cmd 0xA108
             // resolves to Protocol.ProtocolA108.
-            string x = string.Format("{0:X4}", cmd);
-            string ClassName = "Protocol.Protocol" + x;
+            string hexCmd = string.Format("{0:X4}", cmd);
+            string ClassName = "Protocol.Protocol" + hexCmd;
             Assembly execAssembly = Assembly.GetExecutingAssembly();
             // An unknown command finds no class, and the method returns null.
             object o = execAssembly.CreateInstance(ClassName);

@@ -20,10 +20,10 @@ namespace ProtocolToBusiness
             var loginResult = new Protocol0003();
             loginResult.loginResult = (byte)255;
 
-            bool redLogin = false;//用户名是否匹配布尔值
+            bool loginPassed = false;//用户名是否匹配布尔值
             BLL.BLL bll = BLLFactory.createBLL();
-            redLogin = bll.login(login.userName, login.pwd);//登陆，判断用户名和密码是否正确
-            if (redLogin)//密码正确
+            loginPassed = bll.login(login.userName, login.pwd);//登陆，判断用户名和密码是否正确
+            if (loginPassed)//密码正确
             {
                 loginResult.loginResult = (byte)255;
             }

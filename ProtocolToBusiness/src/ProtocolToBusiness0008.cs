@@ -16,23 +16,23 @@ namespace ProtocolToBusiness
          **/
         public override BusinessResultModel decodeProtocolToBusiness(Protocol.Protocol p)
         {
-            var pdp = (Protocol0008)p;
+            var userReq = (Protocol0008)p;
             BLL.BLL bll = BLLFactory.createBLL();
-            var model = bll.getUser(pdp.userName);
-            Protocol0009 rpdp = new Protocol0009();
-            rpdp.pDeptIdList = bll.getPDeptIds(pdp.userName);
-            rpdp.pDeptNumber = (ushort)rpdp.pDeptIdList.Count();
-            rpdp.gender = model.gender;
-            rpdp.loginMode = model.loginMode;
-            rpdp.name = model.realName;
-            rpdp.userInfo = model.userInfo;
-            rpdp.userName = model.userName;
-            rpdp.loginState = model.loginState;
-            rpdp.authType = model.authType;
-            rpdp.userVer = model.userVer;
+            var model = bll.getUser(userReq.userName);
+            Protocol0009 userAck = new Protocol0009();
+            userAck.pDeptIdList = bll.getPDeptIds(userReq.userName);
+            userAck.pDeptNumber = (ushort)userAck.pDeptIdList.Count();
+            userAck.gender = model.gender;
+            userAck.loginMode = model.loginMode;
+            userAck.name = model.realName;
+            userAck.userInfo = model.userInfo;
+            userAck.userName = model.userName;
+            userAck.loginState = model.loginState;
+            userAck.authType = model.authType;
+            userAck.userVer = model.userVer;
             
             var result = new BusinessResultModel();
-            result.resultProtocol = rpdp;
+            result.resultProtocol = userAck;
             return result;
         }
     }

@@ -14,9 +14,9 @@ namespace ProtocolToBusiness
         public override BusinessResultModel decodeProtocolToBusiness(Protocol.Protocol p)
         {
             var result = new BusinessResultModel();
-            Protocol1001 Servertime = new Protocol1001();
+            Protocol1001 heartbeatAck = new Protocol1001();
             
-            result.resultProtocol = Servertime;
+            result.resultProtocol = heartbeatAck;
             return result;
         }
     }

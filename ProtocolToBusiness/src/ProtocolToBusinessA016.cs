@@ -14,15 +14,15 @@ namespace ProtocolToBusiness
          **/
         public override BusinessResultModel decodeProtocolToBusiness(Protocol.Protocol p)
         {
-            Protocol.ProtocolA016 ProtocolA016 = (Protocol.ProtocolA016)p;
+            ProtocolA016 groupVReq = (ProtocolA016)p;
             BLL.BLL bll = BLLFactory.createBLL();
-            Models.Group groupModel = bll.getGroup(ProtocolA016.groupId);
-            Protocol.ProtocolA017 ProtocolA017 = new Protocol.ProtocolA017();
-            ProtocolA017.groupId = ProtocolA016.groupId;
-            ProtocolA017.groupVersion = groupModel.groupVersion;
-            ProtocolA017.memberVersion = groupModel.memberVersion;
+            Models.Group groupModel = bll.getGroup(groupVReq.groupId);
+            ProtocolA017 groupVAck = new ProtocolA017();
+            groupVAck.groupId = groupVReq.groupId;
+            groupVAck.groupVersion = groupModel.groupVersion;
+            groupVAck.memberVersion = groupModel.memberVersion;
             BusinessResultModel resultModel = new BusinessResultModel();
-            resultModel.resultProtocol = ProtocolA017;
+            resultModel.resultProtocol = groupVAck;
             return resultModel;
         }
     }

@@ -14,22 +14,23 @@ namespace ThirdCertification {
    class ADCertification : ThirdCertification {
       public override bool AuthLogin(string srvr, string usr, string pwd)
       {
-         bool flag = false;
+         bool authenticated = false;
          using (DirectoryEntry entry =
         new DirectoryEntry(srvr, usr, pwd, AuthenticationTypes.Secure))
          {
-            // Reading NativeObject forces the bind; a refused bind throws COMException and flag stays false.
+            // Reading NativeObject forces the bind; a refused bind throws COMException and
+            // authenticated stays false.
             try
             {
                object obj = entry.NativeObject;
-               flag = true;
+               authenticated = true;
             }
             catch (COMException)
             {
-               flag = false;
+               authenticated = false;
             }
          }
-         return flag;
+         return authenticated;
       }
    }
    public class ThirdCertificationFactory {

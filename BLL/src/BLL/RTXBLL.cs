@@ -468,10 +468,10 @@ namespace BLL
             // Names are separated by ';' and empty pieces, such as one after a trailing ';', are
             // skipped. Online users come first, with state 1, then away users with state 2. Both
             // use mode 0x10.
-            foreach (string state in users.Split(';')) {
-               if(!string.IsNullOrEmpty( state)){
+            foreach (string userName in users.Split(';')) {
+               if(!string.IsNullOrEmpty( userName)){
                    o = new UserState();
-                   o.userName = state ;
+                   o.userName = userName ;
                    o.loginState = 0x01;
                    o.loginMode = 0x10;
                    UList.Add(o);
@@ -479,12 +479,12 @@ namespace BLL
             }
             string awayUsers = rtxapi.queryUsersByState("away");
             UserState a;
-            foreach (string state in awayUsers.Split(';'))
+            foreach (string userName in awayUsers.Split(';'))
             {
-                if (!string.IsNullOrEmpty(state))
+                if (!string.IsNullOrEmpty(userName))
                 {
                     a = new UserState();
-                    a.userName = state;
+                    a.userName = userName;
                     a.loginState = 0x02;
                     a.loginMode = 0x10;
                     UList.Add(a);
