@@ -59,7 +59,7 @@ namespace Protocol
                 // The length counts UTF-8 bytes, not characters. For example, "登录" is 6 bytes.
                 msgLength = (ushort)msgBytes.Length;
                 //消息长度
-                protocolList.AddRange(ByteHelper.intToByte((int)msgLength));
+                protocolList.AddRange(ByteHelper.intToByte(msgLength));
                 //消息内容
                 protocolList.AddRange(msgBytes);
             }
@@ -67,7 +67,7 @@ namespace Protocol
             {
                 msgLength = 0;
                 //消息长度
-                protocolList.AddRange(ByteHelper.intToByte((int)msgLength));
+                protocolList.AddRange(ByteHelper.intToByte(msgLength));
             }
             //服务器ip
             byte[] fileServerIpBytes = Encoding.UTF8.GetBytes(fileServerIp);

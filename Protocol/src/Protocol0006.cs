@@ -8,7 +8,7 @@ namespace Protocol
 
         public Protocol0006()
         {
-            this.cmd = 0x0006; this.ack = 0xff;; ;
+            this.cmd = 0x0006; this.ack = 0xff;
         }
         public override byte[] encode()
         {

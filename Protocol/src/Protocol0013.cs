@@ -24,7 +24,7 @@ namespace Protocol
             List<byte> data = new List<byte>();
             // One status byte, then the user info as UTF-8 filling the rest of the body with no
             // length prefix.
-            data.Add((byte)this.success);
+            data.Add(this.success);
             data.AddRange(Encoding.UTF8.GetBytes(this.userInfo));
             return data.ToArray();
         }

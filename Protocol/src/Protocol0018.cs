@@ -12,7 +12,7 @@ namespace Protocol
         public string userName { get; set; }
         public Protocol0018()
         {
-            this.cmd = 0x0018; this.ack = 0xff; ;
+            this.cmd = 0x0018; this.ack = 0xff;
         }
         public override void decode(byte[] data)
         {

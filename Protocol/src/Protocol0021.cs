@@ -27,7 +27,7 @@ namespace Protocol
         {
             List<byte> data = new List<byte>();
             // One success byte, then the UTF-8 message to the end of the body.
-            data.Add((byte)this.success);
+            data.Add(this.success);
             data.AddRange(System.Text.Encoding.UTF8.GetBytes(this.msg));
             return data.ToArray();
         }

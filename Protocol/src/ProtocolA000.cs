@@ -37,7 +37,7 @@ namespace Protocol
             // The name begins right after the 2-byte length field.
             startIndex += 2;
             //获取用户名
-            userName = Encoding.UTF8.GetString(data.Skip(startIndex).Take((int)userNameLength).ToArray());
+            userName = Encoding.UTF8.GetString(data.Skip(startIndex).Take(userNameLength).ToArray());
         }
 
         public override byte[] encode()

@@ -19,7 +19,7 @@ namespace Protocol
         {
             List<byte> data = new List<byte>();
             // One status byte, then the description as UTF-8 up to the end of the body.
-            data.Add((byte)this.state);
+            data.Add(this.state);
             data.AddRange(Encoding.UTF8.GetBytes(this.describe));
             return data.ToArray();
         }

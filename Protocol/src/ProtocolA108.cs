@@ -47,7 +47,7 @@ namespace Protocol
             // Everything after the one-byte message type is a UTF-8 JSON array of Msg, with no
             // length prefix, so it must come last.
             string msgJson = Encoding.UTF8.GetString(data.Skip(index).Take(data.Length - index).ToArray());
-            this.msg = (List<Msg>)JsonConvert.DeserializeObject<List<Msg>>(msgJson);
+            this.msg = JsonConvert.DeserializeObject<List<Msg>>(msgJson);
         }
         public override byte[] encode()
         {

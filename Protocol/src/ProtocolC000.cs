@@ -12,7 +12,7 @@ namespace Protocol
         public string SearchStr { get; set; }
         public ProtocolC000()
         {
-            this.cmd = 0xC000; this.ack = 0xff; ;
+            this.cmd = 0xC000; this.ack = 0xff;
         }
         public override void decode(byte[] data)
         {

@@ -18,7 +18,7 @@ namespace Protocol
                 Protocol pro = o as Protocol;
                 pro.decode(bodyData);
                 pro.cmd = cmd;
-                pro.ack = ack; ;
+                pro.ack = ack;
                 return pro;
             }
             return null;

@@ -18,13 +18,13 @@ namespace ProtocolToBusiness
         {
             Protocol0006 depProtocol = (Protocol0006)p;
             BLL.BLL bll = BLLFactory.createBLL();
-            var depts = bll.getDepts((int)depProtocol.deptId); 
-            var users = bll.getUsers((int)depProtocol.deptId);
+            var depts = bll.getDepts(depProtocol.deptId); 
+            var users = bll.getUsers(depProtocol.deptId);
 
             BusinessResultModel result = new BusinessResultModel();
             Protocol0007 depandusers = new Protocol0007();
-            depandusers.pDeptId = (uint)depProtocol.deptId;
-            depandusers.pDeptVersion =  bll.getDeptVersion((uint)depProtocol.deptId);
+            depandusers.pDeptId = depProtocol.deptId;
+            depandusers.pDeptVersion =  bll.getDeptVersion(depProtocol.deptId);
             depandusers.deptNumber = (ushort)depts.Count();
             depandusers.deptList = depts;
             depandusers.userNumer = (ushort)users.Count();

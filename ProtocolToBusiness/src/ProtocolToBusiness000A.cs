@@ -20,11 +20,11 @@ namespace ProtocolToBusiness
             filecacheack.fileId = filecachereq.fileId;
             if (fileinfobll.hasFileCache(filecachereq.fileId.ToString()))
             {
-                filecacheack.state = (byte)255;
+                filecacheack.state = 255;
             }
             else
             {
-                filecacheack.state = (byte)0;
+                filecacheack.state = 0;
             }
             var result = new BusinessResultModel();
             result.resultProtocol = filecacheack;

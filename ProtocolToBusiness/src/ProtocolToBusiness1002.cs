@@ -16,7 +16,7 @@ namespace ProtocolToBusiness
         {
             var tokenReq = (Protocol1002)p;
             Protocol1003 tokenAck = new Protocol1003();
-            tokenAck.loginResult = (byte)255;
+            tokenAck.loginResult = 255;
 
             tokenAck.userName = tokenReq.userName;
 

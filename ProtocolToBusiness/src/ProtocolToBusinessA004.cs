@@ -21,18 +21,17 @@ namespace ProtocolToBusiness
             ushort groupId = bll.createGroup(reqNewGroup.groupName);
             if (groupId > 0)
             {
-                createGroupResult.state = (byte)1;
+                createGroupResult.state = 1;
                 createGroupResult.msg = "创建成功！";
             }
             else
             {
-                createGroupResult.state = (byte)0;
+                createGroupResult.state = 0;
                 createGroupResult.msg = "创建失败！";
             }
-            Group modelgroup = new Group();
-            modelgroup = bll.getGroup((uint)groupId);
+            Group modelgroup = bll.getGroup(groupId);
             createGroupResult.groupType = modelgroup.groupType;
-            createGroupResult.groupId = (uint)groupId;
+            createGroupResult.groupId = groupId;
             var result = new BusinessResultModel();
             result.resultProtocol = createGroupResult;
             return result;
