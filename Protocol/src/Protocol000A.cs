@@ -16,7 +16,7 @@ namespace Protocol
 
         public Protocol000A()
         {
-            cmd = 10;
+            cmd = 0x000A;
             ack = 0xFF;
         }
 

@@ -20,7 +20,7 @@ namespace Protocol
 
         public Protocol000B()
         {
-            cmd = 11;
+            cmd = 0x000B;
             ack = 0xFF;
         }
 

@@ -11,7 +11,7 @@ namespace Protocol
     {
         public Protocol1001()
         {
-            cmd = 4097;
+            cmd = 0x1001;
             ack = 0x00;
         }
 

@@ -25,7 +25,7 @@ namespace Protocol
 
         public Protocol1003()
         {
-            cmd = 4099;
+            cmd = 0x1003;
             ack = 0xFF;
         }
 

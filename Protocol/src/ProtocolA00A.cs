@@ -20,7 +20,7 @@ namespace Protocol
 
         public ProtocolA00A()
         {
-            cmd = 40970;
+            cmd = 0xA00A;
             ack = 0xFF;
         }
 

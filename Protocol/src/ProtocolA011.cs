@@ -20,7 +20,7 @@ namespace Protocol
 
         public ProtocolA011()
         {
-            cmd = 40977;
+            cmd = 0xA011;
             ack = 0xFF;
         }
 

@@ -20,7 +20,7 @@ namespace Protocol
 
         public ProtocolA013()
         {
-            cmd = 40979;
+            cmd = 0xA013;
             ack = 0xFF;
         }
 
